@@ -1,0 +1,49 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Menu : MonoBehaviour {
+
+	
+	private Animator _animtor;
+
+	/// <summary>
+	/// Mirrors the Animator bool "IsOpen", so an Animator is required.
+	/// </summary>
+	public bool IsOpen
+	{
+		get { return _animtor.GetBool("IsOpen"); }
+		set { _animtor.SetBool("IsOpen", value); }
+	}
+
+	public void Awake()
+	{
+		_animtor = this.GetComponent<Animator>();
+
+
+		var canvas = GetComponent<RectTransform>();
+		// Zero offsets make the rect match its anchors exactly.
+		canvas.offsetMax = canvas.offsetMin = new Vector2(0,0);
+	}
+
+
+
+	public void ResetObject()
+	{
+		gameObject.SetActive(false);
+	}
+
+
+	public void DisableObject(string gameObjectName)
+	{
+		// Find only returns active objects, so an inactive or missing name does nothing.
+		GameObject objectToDisable = GameObject.Find(gameObjectName);
+		if (objectToDisable != null)
+		{
+			if (objectToDisable.activeSelf)
+				objectToDisable.SetActive(false);
+		}
+	}
+
+
+
+}
