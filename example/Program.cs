@@ -1,0 +1,8 @@
+using System;
+
+Scenes.Start();
+string line;
+while ((line = Console.ReadLine()) != null)
+{
+	Scenes.Do(line);
+}
