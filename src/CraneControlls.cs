@@ -82,7 +82,7 @@ public class CraneControlls : MonoBehaviour {
 		currentMovement = 2;
 		// One step of margin lets this phase start when Q1 overshot maxCraneAngle by a step; Q4
 		// keeps the same margin below 360 minus maxCraneAngle.
-		while (craneRotationEulerAngles.z >= 0 && craneRotationEulerAngles.z < CraneGameManager.gameManager.maxCraneAngle + CraneGameManager.gameManager.craneRotationSpeed) {
+		while (craneRotationEulerAngles.z >= 0 && craneRotationEulerAngles.z <= CraneGameManager.gameManager.maxCraneAngle + CraneGameManager.gameManager.craneRotationSpeed) {
 			craneRotationEulerAngles.z -= CraneGameManager.gameManager.craneRotationSpeed;
 			craneRotation.eulerAngles = craneRotationEulerAngles;
 			GetComponent<RectTransform> ().localRotation = craneRotation;
@@ -114,7 +114,7 @@ public class CraneControlls : MonoBehaviour {
 		Quaternion craneRotation = GetComponent<RectTransform> ().localRotation;
 		canGrab = true;
 		currentMovement = 4;
-		while (craneRotationEulerAngles.z < 360 && craneRotationEulerAngles.z > 360 - CraneGameManager.gameManager.maxCraneAngle - CraneGameManager.gameManager.craneRotationSpeed) {
+		while (craneRotationEulerAngles.z <= 360 && craneRotationEulerAngles.z >= 360 - CraneGameManager.gameManager.maxCraneAngle - CraneGameManager.gameManager.craneRotationSpeed) {
 			craneRotationEulerAngles.z += CraneGameManager.gameManager.craneRotationSpeed;
 			craneRotation.eulerAngles = craneRotationEulerAngles;
 			GetComponent<RectTransform> ().localRotation = craneRotation;
