@@ -17,7 +17,7 @@ namespace UnityEngine {
 	public static class Engine {
 
 		public static List<string> log = new List<string>();
-		public static double time;
+		static double time;
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static int levelToLoad = -1;
 		internal static AsyncOperation async;
