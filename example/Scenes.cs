@@ -248,16 +248,15 @@ public static class Scenes {
 		crane.menuManager = menuManager;
 		game.craneObject = crane.gameObject;
 		Animator claw = Add<Animator>("Claw", crane.gameObject);
-		claw.events.AddRange(new[] { ("CraneGrabCandy", 0.3f, "Reach"), ("CraneGrabCandy", 0.6f, "PlayKilledAnimation"), ("CraneGrabCandy", 0.8f, "IfNotCachedThanContinue") });
+		claw.events.AddRange(new[] { ("CraneGrabCandy", 0.3f, "Reach"), ("CraneGrabCandy", 0.6f, "PlayKilledAnimation"), ("CraneGrabCandy", 0.8f, "IfNotCachedThanContinue"), ("CraneGrabCandy", 1.1f, "AlowCraneToGrabAndContinueMoving") });
 		claw.gameObject.AddComponent<CraneGameAnimationEvents>();
 		claw.gameObject.AddComponent<ClawReach>();
 		crane.craneColliderHolder = Go("CraneColliderHolder", claw.gameObject);
 		game.craneCollider = Add<CraneCandyDetection>("CraneCollider", crane.craneColliderHolder).gameObject;
 		GameObject candy = Go("Candy", null);
 		candy.tag = "Candy";
-		candy.AddComponent<Animator>().events.Add(("EarbacteriaGameKilled", 0.5f, "AlowCraneToGrabAndContinueMoving"));
+		candy.AddComponent<Animator>();
 		candy.AddComponent<Collider2D>();
-		candy.AddComponent<CraneGameAnimationEvents>();
 		Go("CandySprite", candy);
 		Engine.Unload(candy);
 		game.candys = new[] { candy };

@@ -7,8 +7,8 @@ public class CraneGameAnimationEvents : MonoBehaviour {
 	/// reach maxPoints.
 	/// </summary>
 	public void AlowCraneToGrabAndContinueMoving() {
-		CraneGameManager.gameManager.craneObject.GetComponent<CraneControlls> ().ContinueMoving ();
 		if (CraneGameManager.gameManager.craneObject.GetComponent<CraneControlls> ().candyGrabed) {
+			CraneGameManager.gameManager.craneObject.GetComponent<CraneControlls> ().ContinueMoving ();
 			CraneGameManager.gameManager.craneObject.GetComponent<CraneControlls> ().candyGrabed = false;
 			CraneGameManager.points++;
 			CraneGameManager.gameManager.UpdateProgressBar ();

@@ -55,6 +55,13 @@ public class CraneTests : GameTest {
 		float angle = ClawReach.Angle(Crane);
 		Do("wait 0.1");
 		Assert.NotEqual(angle, ClawReach.Angle(Crane));
+		// One swing, not two: a step a frame all the way to both sides and back.
+		for (int frame = 0; frame < 150; frame++)
+		{
+			angle = ClawReach.Angle(Crane);
+			Engine.Frame();
+			Assert.Equal(2, Math.Abs(ClawReach.Angle(Crane) - angle));
+		}
 		Assert.Equal(0, CraneGameManager.points);
 		Assert.Equal(5, FreeCandies.Length);
 	}
