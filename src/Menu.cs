@@ -4,25 +4,25 @@ using UnityEngine.UI;
 public class Menu : MonoBehaviour {
 
 	
-	private Animator _animtor;
+	private Animator _animator;
 
 	/// <summary>
 	/// Mirrors the Animator bool "IsOpen", so an Animator is required.
 	/// </summary>
 	public bool IsOpen
 	{
-		get { return _animtor.GetBool("IsOpen"); }
-		set { _animtor.SetBool("IsOpen", value); }
+		get { return _animator.GetBool("IsOpen"); }
+		set { _animator.SetBool("IsOpen", value); }
 	}
 
 	public void Awake()
 	{
-		_animtor = this.GetComponent<Animator>();
+		_animator = this.GetComponent<Animator>();
 
 
-		var canvas = GetComponent<RectTransform>();
+		var rectTransform = GetComponent<RectTransform>();
 		// Zero offsets make the rect match its anchors exactly.
-		canvas.offsetMax = canvas.offsetMin = new Vector2(0,0);
+		rectTransform.offsetMax = rectTransform.offsetMin = new Vector2(0,0);
 	}
 
 
