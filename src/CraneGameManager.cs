@@ -81,14 +81,14 @@ public class CraneGameManager : MonoBehaviour {
 		float startAnimationTime = 0;
 		for (int i = 0; i < candyPositions.Length; ++i) {
 			// Prefabs are picked with repetition; one candy spawns per entry in candyPositions.
-			int r = Random.Range(0, candys.Length);
-			GameObject g = Instantiate(candys[r], Vector3.zero, candys[r].transform.rotation) as GameObject;
-			g.transform.SetParent(gameObject.transform);
-			g.transform.localScale = Vector3.one;
-			g.transform.localPosition = candyPositions[i];
+			int randomCandy = Random.Range(0, candys.Length);
+			GameObject candy = Instantiate(candys[randomCandy], Vector3.zero, candys[randomCandy].transform.rotation) as GameObject;
+			candy.transform.SetParent(gameObject.transform);
+			candy.transform.localScale = Vector3.one;
+			candy.transform.localPosition = candyPositions[i];
 			// Idle clips start 0.22 of a cycle apart (0, 0.22, 0.44 and so on) so the candies
 			// don't move in step.
-			g.GetComponent<Animator>().Play("EarBacteriaGameIdle", 0, startAnimationTime);
+			candy.GetComponent<Animator>().Play("EarBacteriaGameIdle", 0, startAnimationTime);
 			startAnimationTime += 0.22f;
 		}
 		yield return new WaitForSeconds (1);
