@@ -10,8 +10,8 @@ public class CraneCandyDetection : MonoBehaviour {
 			coll.GetComponent<Animator> ().enabled = false;
 			CraneGameManager.gameManager.craneObject.GetComponent<CraneControlls> ().candyGrabed = true;
 			coll.transform.SetParent (CraneGameManager.gameManager.craneCollider.transform);
-			coll.transform.localPosition = new Vector3 (0, 0, 0);
-			coll.transform.GetChild (0).localPosition = new Vector3 (0, 0, 0);
+			coll.transform.localPosition = Vector3.zero;
+			coll.transform.GetChild (0).localPosition = Vector3.zero;
 		}
 	}
 	

@@ -75,7 +75,7 @@ public class CraneGameManager : MonoBehaviour {
 		yield return new WaitForSeconds (0.1f);
 		progressBar.fillAmount = 0;
 		Quaternion craneRotation = GetComponent<RectTransform> ().localRotation;
-		craneRotation.eulerAngles = new Vector3 (0, 0, 0);
+		craneRotation.eulerAngles = Vector3.zero;
 		craneObject.GetComponent<RectTransform> ().localRotation = craneRotation;
 
 		float startAnimationTime = 0;

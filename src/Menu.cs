@@ -22,7 +22,7 @@ public class Menu : MonoBehaviour {
 
 		var rectTransform = GetComponent<RectTransform>();
 		// Zero offsets make the rect match its anchors exactly.
-		rectTransform.offsetMax = rectTransform.offsetMin = new Vector2(0,0);
+		rectTransform.offsetMax = rectTransform.offsetMin = Vector2.zero;
 	}
 
 
