@@ -18,7 +18,7 @@ public class SwapPatientsControl : MonoBehaviour {
 		// would make the indexing throw.
 		int randomPatient = Random.Range(0, LevelManager.levelManager.deceasedCharacters.Length);
 		GameObject instantiatedPatient = Instantiate(LevelManager.levelManager.deceasedCharacters[randomPatient], Vector3.zero, LevelManager.levelManager.deceasedCharacters[randomPatient].transform.rotation) as GameObject;
-		instantiatedPatient.transform.SetParent(LevelManager.levelManager.patientesMenuPatientsHolder.transform.GetChild(0).transform);
+		instantiatedPatient.transform.SetParent(LevelManager.levelManager.patientesMenuPatientsHolder.transform.GetChild(0));
 		instantiatedPatient.transform.localScale = Vector3.one;
 		// Starts off to the right, ready for CharacterComing to walk it in.
 		instantiatedPatient.transform.localPosition = new Vector3(853, -66, 0);
